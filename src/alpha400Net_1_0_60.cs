@@ -19,7 +19,7 @@ namespace alpha400NetSO
       // size of OptionsStorage_1_0_60, so any field added to the struct changes the byte count
       // asked of the device.
       var so_opts_base = new OptionsBase_1_0_60(
-        (OptionsStorage_1_0_60)Request(new EcrDevice.EcrCMD_READ(7, 32768, (ushort)System.Runtime.InteropServices.Marshal.SizeOf(typeof(OptionsStorage_1_0_60))), typeof(OptionsStorage_1_0_60), Resources.IDS_READING_OPTIONS)
+        (OptionsStorage_1_0_60)Request(new Lanvarel.alpha400Net.EcrDevice.EcrCMD_READ(7, 32768, (ushort)System.Runtime.InteropServices.Marshal.SizeOf(typeof(OptionsStorage_1_0_60))), typeof(OptionsStorage_1_0_60), Resources.IDS_READING_OPTIONS)
       );
       return so_opts_base;
     }
@@ -32,7 +32,7 @@ namespace alpha400NetSO
     {
       // The write length comes from the struct type and not from the object passed in, so a
       // storage of another layout would be sent with a mismatched size.
-      Request(new EcrDevice.EcrCMD_OPTIONS_WRITE((ushort)System.Runtime.InteropServices.Marshal.SizeOf(typeof(OptionsStorage_1_0_60))), options.GetStorage(), Resources.IDS_WRITING_OPTIONS);
+      Request(new Lanvarel.alpha400Net.EcrDevice.EcrCMD_OPTIONS_WRITE((ushort)System.Runtime.InteropServices.Marshal.SizeOf(typeof(OptionsStorage_1_0_60))), options.GetStorage(), Resources.IDS_WRITING_OPTIONS);
     }
 
     public override void Test()
