@@ -14,7 +14,7 @@ namespace alpha400NetSO
 
         public override void Test()
         {
-            MessageBox.Show("1.0.031");
+            MessageBox.Show("1.0.041");
         }
     }
 }

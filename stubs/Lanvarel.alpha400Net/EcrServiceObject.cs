@@ -72,6 +72,7 @@ namespace Lanvarel.alpha400Net
             IntPtr buffer = Marshal.AllocHGlobal(bytes.Length);
             try
             {
+                Marshal.Copy(bytes, 0, buffer, bytes.Length);
                 Marshal.StructureToPtr(data, buffer, false);
                 Marshal.Copy(buffer, bytes, 0, bytes.Length);
             }
