@@ -8,6 +8,9 @@ using System.Windows.Forms;
 using Lanvarel.alpha400Net;
 using Lanvarel.alpha400Net.EcrDevice;
 
+// Message boxes are answered from a timer, one test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>The host's part for the tests: a device, its service object and its message boxes.</summary>
 static class Rig
 {
@@ -76,13 +79,13 @@ static class Rig
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 {
                     FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    if (text == null || !form.Visible || !answered.Add(form))
+                    string answer = boxes.Count < answers.Length ? answers[boxes.Count] : "OK";
+                    Button button = form.Controls.OfType<Button>().FirstOrDefault(b => b.Text == answer);
+                    if (text != null && button != null && answered.Add(form))
                     {
-                        continue;
+                        boxes.Add(form.Text + " " + text.GetValue(form));
+                        button.PerformClick();
                     }
-                    boxes.Add(form.Text + " " + text.GetValue(form));
-                    string answer = boxes.Count <= answers.Length ? answers[boxes.Count - 1] : "OK";
-                    form.Controls.OfType<Button>().First(b => b.Text == answer).PerformClick();
                 }
             };
             timer.Start();
