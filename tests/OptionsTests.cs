@@ -39,7 +39,7 @@ public class OptionsTests
         Assert.Equal(view, options.GetType().Name);
         Assert.Equal(8192, Marshal.SizeOf(options.GetStorage()));
         Tuple<int, int> users = Rig.Fields(options.GetStorage().GetType())["users"];
-        Assert.Equal(Rig.Block(ecr)[users.Item1 + 5 * 9], options.Users[9].password & 0xFF);
+        Assert.Equal(Rig.Block(ecr)[users.Item1 + Marshal.SizeOf(typeof(USER)) * 9], options.Users[9].password & 0xFF);
         Assert.Equal(BitConverter.ToUInt32(Rig.Block(ecr), Rig.Fields(options.GetStorage().GetType())["cto_user"].Item1), options.CtoUser.password);
     }
 
@@ -78,7 +78,7 @@ public class OptionsTests
         }
         Assert.Equal(Sections.Keys, changed);
         Options again = so.ReadOptions();
-        Assert.Equal(from.Users.Select(u => u.password), again.Users.Select(u => u.password));
+        Assert.Equal(((DEPARTMENT[])from.GetType().GetProperty("Departments").GetValue(from)).Select(d => d.price), ((DEPARTMENT[])again.GetType().GetProperty("Departments").GetValue(again)).Select(d => d.price));
     }
 
     [Theory]

@@ -30,11 +30,6 @@ namespace Lanvarel.alpha400Net
 
         public string Id { get; private set; }
     }
-
-    /// <summary>Главное окно программы-хозяина; здесь только метка её сборки</summary>
-    public class EcrExplorer
-    {
-    }
 }
 
 namespace Lanvarel.alpha400Net.Printing

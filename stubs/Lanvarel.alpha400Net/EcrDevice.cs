@@ -34,24 +34,27 @@ namespace Lanvarel.alpha400Net.EcrDevice
         }
     }
 
+    /// <summary>Команда к памяти устройства: банк, адрес и длина</summary>
     public abstract class EcrCommand
     {
+        protected readonly byte bank;
+        protected readonly ushort address;
+        protected readonly ushort length;
+
+        protected EcrCommand(byte bank, ushort address, ushort length)
+        {
+            this.bank = bank;
+            this.address = address;
+            this.length = length;
+        }
+
         /// <summary>Выполняет команду на устройстве; возвращает ответ устройства</summary>
         public abstract byte[] Execute(Ecr ecr, byte[] data);
     }
 
     public class EcrCMD_READ : EcrCommand
     {
-        readonly byte bank;
-        readonly ushort address;
-        readonly ushort length;
-
-        public EcrCMD_READ(byte bank, ushort address, ushort length)
-        {
-            this.bank = bank;
-            this.address = address;
-            this.length = length;
-        }
+        public EcrCMD_READ(byte bank, ushort address, ushort length) : base(bank, address, length) {}
 
         public override byte[] Execute(Ecr ecr, byte[] data)
         {
@@ -63,16 +66,7 @@ namespace Lanvarel.alpha400Net.EcrDevice
 
     public class EcrCMD_WRITE : EcrCommand
     {
-        readonly byte bank;
-        readonly ushort address;
-        readonly ushort length;
-
-        public EcrCMD_WRITE(byte bank, ushort address, ushort length)
-        {
-            this.bank = bank;
-            this.address = address;
-            this.length = length;
-        }
+        public EcrCMD_WRITE(byte bank, ushort address, ushort length) : base(bank, address, length) {}
 
         public override byte[] Execute(Ecr ecr, byte[] data)
         {

@@ -1,6 +1,7 @@
 // Stand-in for the host's library Lanvarel.alpha400Net: the base of every service object.
 // The host creates a service object, opens it on the device and calls it through the public
-// members; Request marshals a structure from and to the device's bytes.
+// members; Request marshals a structure from and to the device's bytes. EcrExplorer, the
+// host's main window, is only a name here: GenericOptionsBinder looks for types in its assembly.
 using System;
 using System.Runtime.InteropServices;
 
@@ -82,5 +83,10 @@ namespace Lanvarel.alpha400Net
             }
             command.Execute(ecr, bytes);
         }
+    }
+
+    /// <summary>Главное окно программы-хозяина; здесь только метка её сборки</summary>
+    public class EcrExplorer
+    {
     }
 }
