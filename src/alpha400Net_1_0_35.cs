@@ -245,6 +245,7 @@ namespace alpha400NetSO
         // первые Count записей ее описателя.
         const byte PLU_BANK = 2;
         const int PLU_PAGE_SIZE = 0x400;
+        const int PLU_PAGE_RECORDS = 128;
 
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         public struct PLU_PAGE_LIST
@@ -258,7 +259,7 @@ namespace alpha400NetSO
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         public struct PLU_PAGE
         {
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 128)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = PLU_PAGE_RECORDS)]
             public PLU[] records;
         }
 
@@ -293,7 +294,7 @@ namespace alpha400NetSO
             {
                 for (int i = 0; i < PageList.Count; i++)
                 {
-                    PLU_PAGE page = new PLU_PAGE { records = new PLU[128] };
+                    PLU_PAGE page = new PLU_PAGE { records = new PLU[PLU_PAGE_RECORDS] };
                     Array.Copy(Pages[i], page.records, PageList[i].Count);
                     WritePage(PageList[i].Page, page);
                 }
