@@ -38,9 +38,10 @@ public class OptionsTests
 
         Assert.Equal(view, options.GetType().Name);
         Assert.Equal(8192, Marshal.SizeOf(options.GetStorage()));
-        Tuple<int, int> users = Rig.Fields(options.GetStorage().GetType())["users"];
-        Assert.Equal(Rig.Block(ecr)[users.Item1 + Marshal.SizeOf(typeof(USER)) * 9], options.Users[9].password & 0xFF);
-        Assert.Equal(BitConverter.ToUInt32(Rig.Block(ecr), Rig.Fields(options.GetStorage().GetType())["cto_user"].Item1), options.CtoUser.password);
+        Dictionary<string, Tuple<int, int>> fields = Rig.Fields(options.GetStorage().GetType());
+        byte[] block = Rig.Block(ecr);
+        Assert.Equal(block[fields["users"].Item1 + Marshal.SizeOf(typeof(USER)) * 9], options.Users[9].password & 0xFF);
+        Assert.Equal(BitConverter.ToUInt32(block, fields["cto_user"].Item1), options.CtoUser.password);
     }
 
     [Theory]
@@ -62,6 +63,7 @@ public class OptionsTests
         options.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
         Assert.Equal(Sections.Keys.OrderBy(k => k), options.GetType().GetProperties().Select(p => p.Name).OrderBy(k => k));
 
+        byte[] filledBlock = Rig.Block(source);
         List<string> written = new List<string>();
         foreach (KeyValuePair<string, string> section in Sections)
         {
@@ -72,7 +74,7 @@ public class OptionsTests
             byte[] block = Rig.Block(ecr);
             foreach (KeyValuePair<string, Tuple<int, int>> field in fields)
             {
-                byte[] expected = written.Contains(field.Key) ? Rig.Block(source) : new byte[8192];
+                byte[] expected = written.Contains(field.Key) ? filledBlock : new byte[8192];
                 Assert.True(expected.Skip(field.Value.Item1).Take(field.Value.Item2).SequenceEqual(block.Skip(field.Value.Item1).Take(field.Value.Item2)), section.Key + " -> " + field.Key);
             }
         }

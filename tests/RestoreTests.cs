@@ -81,18 +81,19 @@ public class RestoreTests
 
         Assert.Single(Restore(version, file, out ecr, out changed, "Yes"));
 
+        byte[] from = Rig.Block(source), block = Rig.Block(ecr);
         Dictionary<string, Tuple<int, int>> fields = Rig.Fields(typeof(alpha400NetSO.alpha400Net_1_0_35.OptionsStorage));
         foreach (KeyValuePair<string, Tuple<int, int>> field in fields.Where(f => f.Key != "system_options"))
         {
-            Assert.Equal(Rig.Block(source).Skip(field.Value.Item1).Take(field.Value.Item2), Rig.Block(ecr).Skip(field.Value.Item1).Take(field.Value.Item2));
+            Assert.Equal(from.Skip(field.Value.Item1).Take(field.Value.Item2), block.Skip(field.Value.Item1).Take(field.Value.Item2));
         }
         int system = fields["system_options"].Item1;
-        Assert.Equal(Rig.Block(source).Skip(system).Take(20), Rig.Block(ecr).Skip(system).Take(20));
-        Assert.Equal(3, Rig.Block(ecr)[system + 30] & 0x03);
-        Assert.Equal(0x08, Rig.Block(ecr)[system + 20] & 0x08);
-        Assert.Equal(0, Rig.Block(ecr)[system + 33] & 0x03);
-        Assert.Equal(0x1F, Rig.Block(ecr)[system + 34] & 0x3F);
-        Assert.Equal(string.CompareOrdinal(version, "1.0.060") >= 0 ? 0 : Rig.Block(source)[system + 37] & 0x01, Rig.Block(ecr)[system + 37] & 0x01);
+        Assert.Equal(from.Skip(system).Take(20), block.Skip(system).Take(20));
+        Assert.Equal(3, block[system + 30] & 0x03);
+        Assert.Equal(0x08, block[system + 20] & 0x08);
+        Assert.Equal(0, block[system + 33] & 0x03);
+        Assert.Equal(0x1F, block[system + 34] & 0x3F);
+        Assert.Equal(string.CompareOrdinal(version, "1.0.060") >= 0 ? 0 : from[system + 37] & 0x01, block[system + 37] & 0x01);
     }
 
     [Theory]
