@@ -117,6 +117,7 @@ namespace alpha400NetSO
             public SYSTEM_OPTIONS_1_0_42(SYSTEM_OPTIONS system_options)
             {
                 this.value           = system_options.GetValue();
+                if (system_options is SYSTEM_OPTIONS_1_0_42) return; // опции 1.0.42 и новее сохраняют свои значения
                 this.BeepFunctionKeys = true;
                 this.BeepNumericKeys  = false;
                 this.BeepVolumme      = false;

@@ -49,7 +49,8 @@ namespace alpha400NetSO
 			{
 				// Older layouts have no scale protocol, so it is forced to "not set". This is why
 				// a converted file shows no scales until a protocol is chosen.
-				ScalesProtocol		= SCALES_PROTOCOL.ScalesVoid;
+				if (!(system_options is SYSTEM_OPTIONS_1_0_43))
+					ScalesProtocol		= SCALES_PROTOCOL.ScalesVoid;
 			}
 
 			/// <summary>

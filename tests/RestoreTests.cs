@@ -87,12 +87,14 @@ public class RestoreTests
         {
             Assert.Equal(from.Skip(field.Value.Item1).Take(field.Value.Item2), block.Skip(field.Value.Item1).Take(field.Value.Item2));
         }
+        // Options that the file has keep their values; those it lacks get their defaults.
         int system = fields["system_options"].Item1;
+        bool kept = fileVersion != "1.0.035";
         Assert.Equal(from.Skip(system).Take(20), block.Skip(system).Take(20));
-        Assert.Equal(3, block[system + 30] & 0x03);
-        Assert.Equal(0x08, block[system + 20] & 0x08);
-        Assert.Equal(0, block[system + 33] & 0x03);
-        Assert.Equal(0x1F, block[system + 34] & 0x3F);
+        Assert.Equal(kept ? from[system + 30] & 0x03 : 3, block[system + 30] & 0x03);
+        Assert.Equal(kept ? from[system + 20] & 0x08 : 0x08, block[system + 20] & 0x08);
+        Assert.Equal(string.CompareOrdinal(fileVersion, "1.0.043") >= 0 ? from[system + 33] & 0x03 : 0, block[system + 33] & 0x03);
+        Assert.Equal(kept ? from[system + 34] & 0x3F : 0x1F, block[system + 34] & 0x3F);
         Assert.Equal(string.CompareOrdinal(version, "1.0.060") >= 0 ? 0 : from[system + 37] & 0x01, block[system + 37] & 0x01);
     }
 
