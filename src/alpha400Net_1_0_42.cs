@@ -139,8 +139,8 @@ namespace alpha400NetSO
             [TypeConverter(typeof(BooleanTypeConverter))]
             public bool ShowZReportGross
             {
-                get { return GetBool(20, (byte)0x08); }
-                set { SetBool(20, (byte)0x08, value); }
+                get { return GetBool(20, 0x08); }
+                set { SetBool(20, 0x08, value); }
             }
             [DisplayName("Датчик конца бумаги")]
             [Description("Отключает или включает датчик конца бумаги.")]

@@ -98,7 +98,7 @@ namespace alpha400NetSO
 			/// </summary>
 			public override object GetStorage()
 			{
-				return (object)storage;
+				return storage;
 			}
 
 			#endregion
@@ -298,7 +298,7 @@ namespace alpha400NetSO
 				// base.Restore is not reached.
 				try
 				{
-					obj = global::Lanvarel.alpha400Net.XmlUtil.SoapToFromFile(file_path, (global::System.Runtime.Serialization.SerializationBinder)new GenericOptionsBinder());
+					obj = global::Lanvarel.alpha400Net.XmlUtil.SoapToFromFile(file_path, new GenericOptionsBinder());
 				}
 				catch (Exception)
 				{
@@ -315,7 +315,7 @@ namespace alpha400NetSO
 					if (MessageBox.Show("Загружаемый файл более ранней версии.\nНекоторые поля будут выставлены в значения по-умолчанию.\nПродолжить?", "Предупреждение.", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
 					{
 						// преобразовываем в структуру последней версии
-						storage = (OptionsStorage_1_0_43)(alpha400Net_1_0_35.OptionsStorage)obj;
+						storage = (alpha400Net_1_0_35.OptionsStorage)obj;
 					}
 				}
 				else if (obj.GetType() == typeof(alpha400Net_1_0_42.OptionsStorage_1_0_42))
@@ -323,7 +323,7 @@ namespace alpha400NetSO
 					if (MessageBox.Show("Загружаемый файл более ранней версии.\nНекоторые поля будут выставлены в значения по-умолчанию.\nПродолжить?", "Предупреждение.", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
 					{
 						// преобразовываем в структуру последней версии
-						storage = (OptionsStorage_1_0_43)(alpha400Net_1_0_42.OptionsStorage_1_0_42)obj;
+						storage = (alpha400Net_1_0_42.OptionsStorage_1_0_42)obj;
 					}
 				}
 				else if (obj.GetType() == typeof(OptionsStorage_1_0_43))

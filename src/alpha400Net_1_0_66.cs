@@ -24,7 +24,7 @@ namespace alpha400NetSO
     /// </summary>
     protected override Options GetOptions()
     {
-      return new OptionsBase_1_0_66((OptionsStorage_1_0_66)Request(new EcrCMD_READ((byte)7, (UInt16)0x8000, (UInt16)Marshal.SizeOf(typeof(OptionsStorage_1_0_66))), typeof(OptionsStorage_1_0_66), Resources.IDS_READING_OPTIONS));
+      return new OptionsBase_1_0_66((OptionsStorage_1_0_66)Request(new EcrCMD_READ(7, 0x8000, (UInt16)Marshal.SizeOf(typeof(OptionsStorage_1_0_66))), typeof(OptionsStorage_1_0_66), Resources.IDS_READING_OPTIONS));
     }
     /// <summary>
     /// Writes the block back using the same marshalled size as the read. The object returned by
@@ -257,24 +257,24 @@ namespace alpha400NetSO
         if (obj.GetType() == typeof(alpha400Net_1_0_35.OptionsStorage))
         {
           if (MessageBox.Show("Загружаемый файл более ранней версии.\nНекоторые поля будут выставлены в значения по-умолчанию.\nПродолжить?", "Предупреждение.", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
-            this.storage = (OptionsStorage_1_0_66)(alpha400Net_1_0_35.OptionsStorage)obj;
+            this.storage = (alpha400Net_1_0_35.OptionsStorage)obj;
         }
         else if (obj.GetType() == typeof(alpha400Net_1_0_42.OptionsStorage_1_0_42))
         {
           // The 1.0.42 layout has no direct conversion to this version. It is first upgraded to
           // the 1.0.43 layout, then converted.
           if (MessageBox.Show("Загружаемый файл более ранней версии.\nНекоторые поля будут выставлены в значения по-умолчанию.\nПродолжить?", "Предупреждение.", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
-            this.storage = (OptionsStorage_1_0_66)(alpha400Net_1_0_43.OptionsStorage_1_0_43)(alpha400Net_1_0_42.OptionsStorage_1_0_42)obj;
+            this.storage = (alpha400Net_1_0_43.OptionsStorage_1_0_43)(alpha400Net_1_0_42.OptionsStorage_1_0_42)obj;
         }
         else if (obj.GetType() == typeof(alpha400Net_1_0_43.OptionsStorage_1_0_43))
         {
           if (MessageBox.Show("Загружаемый файл более ранней версии.\nНекоторые поля будут выставлены в значения по-умолчанию.\nПродолжить?", "Предупреждение.", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
-            this.storage = (OptionsStorage_1_0_66)(alpha400Net_1_0_43.OptionsStorage_1_0_43)obj;
+            this.storage = (alpha400Net_1_0_43.OptionsStorage_1_0_43)obj;
         }
         else if (obj.GetType() == typeof(alpha400Net_1_0_60.OptionsStorage_1_0_60))
         {
           if (MessageBox.Show("Загружаемый файл более ранней версии.\nНекоторые поля будут выставлены в значения по-умолчанию.\nПродолжить?", "Предупреждение.", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
-            this.storage = (OptionsStorage_1_0_66)(alpha400Net_1_0_60.OptionsStorage_1_0_60)obj;
+            this.storage = (alpha400Net_1_0_60.OptionsStorage_1_0_60)obj;
         }
         else if (obj.GetType() == typeof(OptionsStorage_1_0_66))
         {
