@@ -18,10 +18,9 @@ namespace alpha400NetSO
       // Reads the whole options block in one request, with the length taken from the marshalled
       // size of OptionsStorage_1_0_60, so any field added to the struct changes the byte count
       // asked of the device.
-      var so_opts_base = new OptionsBase_1_0_60(
+      return new OptionsBase_1_0_60(
         (OptionsStorage_1_0_60)Request(new Lanvarel.alpha400Net.EcrDevice.EcrCMD_READ(7, 32768, (ushort)System.Runtime.InteropServices.Marshal.SizeOf(typeof(OptionsStorage_1_0_60))), typeof(OptionsStorage_1_0_60), Resources.IDS_READING_OPTIONS)
       );
-      return so_opts_base;
     }
 
     /// <summary>
