@@ -124,9 +124,6 @@ namespace alpha400NetSO
                 this.PrinterContrast  = 3;
                 this.ShowZReportGross = true;
                 this.GrossFromReg     = true;
-                this.BeepFunctionKeys = true;
-                this.BeepNumericKeys  = false;
-                this.BeepVolumme      = false;
                 this.ScalesProtocol   = SCALES_PROTOCOL.ScalesVoid;
                 this.AuthorizeTimerAccess = (ACCESS_RIGHT)0x1F;
                 this.DefaultDocType = false;
