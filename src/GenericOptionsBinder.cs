@@ -24,8 +24,8 @@ namespace alpha400NetSO
 
         public override Type BindToType(string assemblyName, string typeName)
         {
-            string[] type_name_par = typeName.Split(new char[] { '.', '+' });
-            string name = type_name_par[type_name_par.Length - 1];
+            string[] type_name_parts = typeName.Split(new char[] { '.', '+' });
+            string name = type_name_parts[type_name_parts.Length - 1];
 
             Type type;
 

@@ -228,8 +228,8 @@ namespace alpha400NetSO
 
         protected override Options GetOptions()
         {
-            OptionsStorage options = (OptionsStorage)Request(new EcrCMD_READ(7, 0x8000, (ushort)Marshal.SizeOf(typeof(OptionsStorage))), typeof(OptionsStorage), Resources.IDS_READING_OPTIONS);
-            return new OptionsBase_1_0_35(options);
+            OptionsStorage storage = (OptionsStorage)Request(new EcrCMD_READ(7, 0x8000, (ushort)Marshal.SizeOf(typeof(OptionsStorage))), typeof(OptionsStorage), Resources.IDS_READING_OPTIONS);
+            return new OptionsBase_1_0_35(storage);
         }
 
         protected override void SetOptions(Options options)

@@ -446,8 +446,8 @@ namespace alpha400NetSO
 
         protected override Options GetOptions()
         {
-            OptionsStorage_1_0_42 options = (OptionsStorage_1_0_42)Request(new EcrCMD_READ(7, 0x8000, (ushort)Marshal.SizeOf(typeof(OptionsStorage_1_0_42))), typeof(OptionsStorage_1_0_42), Resources.IDS_READING_OPTIONS);
-            return new OptionsBase_1_0_42(options);
+            OptionsStorage_1_0_42 storage = (OptionsStorage_1_0_42)Request(new EcrCMD_READ(7, 0x8000, (ushort)Marshal.SizeOf(typeof(OptionsStorage_1_0_42))), typeof(OptionsStorage_1_0_42), Resources.IDS_READING_OPTIONS);
+            return new OptionsBase_1_0_42(storage);
         }
 
         protected override void SetOptions(Options options)
